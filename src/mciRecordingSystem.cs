@@ -425,8 +425,8 @@ namespace Velneto.RISr2.mciRecodingSystem
         private static MCI_GENERIC_PARMS mciCloseParms;
 
         /// <summary>
-        /// The return code is passed to mciGetErrorString to obtain the text that every wrapper
-        /// compares for success.
+        /// Every wrapper takes a return code of 0 as success, and passes any other code to
+        /// mciGetErrorString to obtain the text of the exception.
         /// </summary>
         [DllImport("winmm.dll")]
         [SuppressUnmanagedCodeSecurity]
@@ -657,19 +657,22 @@ namespace Velneto.RISr2.mciRecodingSystem
 
             // The result is already assigned when the error is checked, but it is returned only on
             // success.
-            int localIReturn;
+            int localIReturn = 0;
             long localIError =  mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
-            // The reply is parsed before the error code is checked, and the same buffer is reused
-            // for the error text next. An empty or non-numeric reply therefore throws a parse
-            // exception instead of reaching the MCI message check.
-            localIReturn = int.Parse(sLocalReturn.ToString());
+            // The reply is parsed before the error code is checked, as the same buffer is reused
+            // for the error text next. An empty reply leaves the length at 0, and the error-code
+            // check below decides whether the call throws.
+            if (sLocalReturn.ToString() != "")
+            {
+                localIReturn = int.Parse(sLocalReturn.ToString());
+            }
 
             // The buffer is overwritten here with the error text, which is why the reply had to be
             // read on the line above.
             mciGetErrorString((int)localIError, sLocalReturn, sLocalReturn.Capacity);
-		    // Success is recognised only when the text for the returned code exactly equals this
-		    // sentence. Every wrapper in this class uses the same test.
-		    if (sLocalReturn.ToString() == "The specified command was carried out.")
+		    // Success is recognised by a return code of 0, whatever the language of the text.
+		    // Every wrapper in this class uses the same test.
+		    if (localIError == 0)
 		    {
 			    return localIReturn;
 		    }
@@ -704,7 +707,7 @@ namespace Velneto.RISr2.mciRecodingSystem
 
             // This reuses the reply buffer, so the position must already be parsed.
             mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
-            if (sLocalReturn.ToString() == "The specified command was carried out.")
+            if (sLocalError == 0)
             {
                 return localIReturn;
             }
@@ -774,7 +777,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             sLocalError = mciSendString(sLocalCommand, null, 0, IntPtr.Zero);
 
             mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
-            if (sLocalReturn.ToString() == "The specified command was carried out.")
+            if (sLocalError == 0)
             {
             }
             else
@@ -803,7 +806,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             sLocalError = mciSendString(sLocalCommand, null, 0, IntPtr.Zero);
 
   		    mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
-		    if (sLocalReturn.ToString() == "The specified command was carried out.")
+		    if (sLocalError == 0)
 		    {
 			    // The time format is set only after a successful open. Position, length, seek and
 			    // delete all take milliseconds and rely on this setting. If it fails, the device
@@ -835,7 +838,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             sLocalError = mciSendString(sLocalCommand, null, 0, IntPtr.Zero);
 
             mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
-            if (sLocalReturn.ToString() == "The specified command was carried out.")
+            if (sLocalError == 0)
             {
                 // Same millisecond requirement as in open. It must follow a successful open before
                 // any position is used.
@@ -863,7 +866,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             sLocalError = mciSendString(sLocalCommand, null, 0, IntPtr.Zero);
 
             mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
-		    if (sLocalReturn.ToString()== "The specified command was carried out.")
+		    if (sLocalError == 0)
 		    {
 			    // The dirty flag is cleared only when the close succeeds. A failed close keeps the
 			    // alias marked as changed.
@@ -894,7 +897,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             // On failure the alias stays in the changed list and the exception carries the MCI
             // message.
             mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
-		    if (sLocalReturn.ToString() == "The specified command was carried out.")
+		    if (sLocalError == 0)
 		    {
 			    // A successful save clears the changed state, so isDirty returns false until the
 			    // next record, overwrite or delete.
@@ -923,7 +926,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             // A successful play returns immediately without waiting for playback to finish. stop
             // later finds the mode "playing".
             mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
-		    if (sLocalReturn.ToString() == "The specified command was carried out.")
+		    if (sLocalError == 0)
 		    {
         	}
 		    else
@@ -948,7 +951,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             sLocalError = mciSendString(sLocalCommand, null, 0, IntPtr.Zero);
 
             mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
-		    if (sLocalReturn.ToString() == "The specified command was carried out.")
+		    if (sLocalError == 0)
 		    {
                 // The alias is added only if it is not already present, so the list holds each
                 // alias at most once. That keeps Remove in close and save sufficient to clear it.
@@ -979,7 +982,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             sLocalError = mciSendString(sLocalCommand, null, 0, IntPtr.Zero);
 
             mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
-		    if (sLocalReturn.ToString() == "The specified command was carried out.")
+		    if (sLocalError == 0)
 		    {
                 // Overwriting counts as a change, exactly like record and delete.
                 if (!isDirtyList.Contains(aAlias))
@@ -1040,8 +1043,8 @@ namespace Velneto.RISr2.mciRecodingSystem
                 
                 // Both bounds are read after the stop, so the end bound is the final length. For
                 // example, a 12000 ms recording with a 240 ms trim deletes 11760 to 12000. If the
-                // trim is longer than the recording, the start bound goes below zero.
-                delete(aAlias, getStreamPosition(aAlias) - localIromPos, getStreamPosition(aAlias));
+                // trim is longer than the recording, the start bound stays at zero.
+                delete(aAlias, Math.Max(0, getStreamPosition(aAlias) - localIromPos), getStreamPosition(aAlias));
 
                 // The seek and length events are raised only after the trim, so listeners read the
                 // shortened stream and the new end position.
@@ -1074,7 +1077,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             sLocalError = mciSendString(sLocalCommand, null, 0, IntPtr.Zero);
 
             mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
-		    if (sLocalReturn.ToString() == "The specified command was carried out.")
+		    if (sLocalError == 0)
 		    {
             }
 		    else
@@ -1126,7 +1129,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             string sLocalCommand = ("delete " + aAlias + " from " + aStartPosition + " to " + aEndPosition);
             sLocalError = mciSendString(sLocalCommand, null, 0, IntPtr.Zero);
             mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
-            if (sLocalReturn.ToString() == "The specified command was carried out.")
+            if (sLocalError == 0)
             {
                 // A successful delete marks the alias as changed, even for a zero-length range.
                 if (!isDirtyList.Contains(aAlias))
@@ -1166,20 +1169,20 @@ namespace Velneto.RISr2.mciRecodingSystem
             StringBuilder sLocalReturn = new StringBuilder(128);
             sLocalCommand = "status " + aAlias + " bitspersample";
             locallError = mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
-            // An empty reply returns 0.
+            // An empty reply leaves 0, and the error check below decides whether the call throws.
             if (sLocalReturn.ToString() != "")
             {
                 localiReturn = int.Parse(sLocalReturn.ToString());
             }
             
-            // Unlike the other getters, this one never throws on an MCI error. The caller gets the
-            // parsed value, or 0.
+            // Like the other getters, this one throws on an MCI error with the error text.
             mciGetErrorString((int)locallError, sLocalReturn, sLocalReturn.Capacity);
-            if (sLocalReturn.ToString() == "The specified command was carried out.")
+            if (locallError == 0)
             {
             }
             else
             {
+                throw new System.InvalidOperationException(sLocalReturn.ToString());
             }
             return localiReturn;
         }
@@ -1191,18 +1194,21 @@ namespace Velneto.RISr2.mciRecodingSystem
         {
             Logging.Logger.Log(102000, "Alias: " + aAlias);
             long localException;
-            int localiReturn;
+            int localiReturn = 0;
             string sLocalCommand = "";
             StringBuilder sLocalReturn = new StringBuilder(128);
             // The reply is parsed as an integer, so a non-numeric reply throws here.
             sLocalCommand = "status " + aAlias + " samplespersec";
             localException = mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
             // Parsing happens before the error check, and the reply buffer is reused for the error
-            // text on the next call.
-            localiReturn = int.Parse(sLocalReturn.ToString());
+            // text on the next call. An empty reply is left to the error check.
+            if (sLocalReturn.ToString() != "")
+            {
+                localiReturn = int.Parse(sLocalReturn.ToString());
+            }
             
             mciGetErrorString((int)localException, sLocalReturn, sLocalReturn.Capacity);
-            if (sLocalReturn.ToString() == "The specified command was carried out.")
+            if (localException == 0)
             {
             }
             else
@@ -1220,18 +1226,21 @@ namespace Velneto.RISr2.mciRecodingSystem
         {
             Logging.Logger.Log(102001, "Alias: " + aAlias);
             long localException;
-            int localiReturn;
+            int localiReturn = 0;
             string sLocalCommand = "";
             StringBuilder sLocalReturn = new StringBuilder(128);
             // The reply is parsed as an integer, so a non-numeric reply throws here.
             sLocalCommand = "status " + aAlias + " channels";
             localException = mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
             // Parsing happens before the error check, so the buffer can then be reused for the
-            // error text.
-            localiReturn = int.Parse(sLocalReturn.ToString());
+            // error text. An empty reply is left to the error check.
+            if (sLocalReturn.ToString() != "")
+            {
+                localiReturn = int.Parse(sLocalReturn.ToString());
+            }
             
             mciGetErrorString((int)localException, sLocalReturn, sLocalReturn.Capacity);
-            if (sLocalReturn.ToString() == "The specified command was carried out.")
+            if (localException == 0)
             {
             }
             else
@@ -1259,7 +1268,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             localsReturn = sLocalReturn.ToString();
             
             mciGetErrorString((int)localException, sLocalReturn, sLocalReturn.Capacity);
-            if (sLocalReturn.ToString() == "The specified command was carried out.")
+            if (localException == 0)
             {
             }
             else
@@ -1289,7 +1298,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             localsReturn = sLocalReturn.ToString();
             
             mciGetErrorString((int)localException, sLocalReturn, sLocalReturn.Capacity);
-            if (sLocalReturn.ToString() == "The specified command was carried out.")
+            if (localException == 0)
             {
             }
             else
@@ -1317,7 +1326,7 @@ namespace Velneto.RISr2.mciRecodingSystem
 
             mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
             // If this fails after an open, the stream remains open under its alias.
-            if (sLocalReturn.ToString() == "The specified command was carried out.")
+            if (sLocalError == 0)
             {
             }
             else
@@ -1340,10 +1349,10 @@ namespace Velneto.RISr2.mciRecodingSystem
 
             sLocalError = mciSendString(sLocalCommand, null, 0, IntPtr.Zero);
 
-            // Same exact-text success test as elsewhere. Any other message becomes the exception
-            // text.
+            // Same return-code success test as elsewhere. The text of any other code becomes the
+            // exception message.
             mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
-            if (sLocalReturn.ToString() == "The specified command was carried out.")
+            if (sLocalError == 0)
             {
                 // The stop event fires only after the device accepts the stop command. A failure
                 // throws without raising it.

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using DictationControl;
 using Velneto.RISr2.mciRecodingSystem;
@@ -150,7 +151,28 @@ public class mciRecordingSystemTests : IDisposable
         var pastEnd = Assert.Throws<InvalidOperationException>(() => recorder.seekToPos(5001, "errors"));
         Assert.Equal("The value is out of range.", pastEnd.Message);
         recorder.close("errors");
+
+        // On a German system the device's texts are German, and success is still success.
+        string language = Environment.GetEnvironmentVariable("LANG") ?? "C";
+        setenv("LANG", "de_DE.UTF-8", 1);
+        try
+        {
+            recorder.open(WriteWave(original), "german");
+            recorder.seekToPos(1000, "german");
+            Assert.Equal(1000, recorder.getStreamPosition("german"));
+            pastEnd = Assert.Throws<InvalidOperationException>(() => recorder.seekToPos(5001, "german"));
+            Assert.Equal("Der Wert liegt außerhalb des Bereichs.", pastEnd.Message);
+            recorder.close("german");
+        }
+        finally
+        {
+            setenv("LANG", language, 1);
+        }
     }
+
+    // The stand-in reads the process environment, which Environment.SetEnvironmentVariable leaves alone.
+    [DllImport("libc")]
+    private static extern int setenv(string name, string value, int overwrite);
 
     [Fact]
     public void ChangesAreTrackedUntilSaveOrClose()

@@ -3,8 +3,10 @@
  * sound card. It answers the string commands that mciRecordingSystem sends, holding each open
  * element by alias as PCM samples in memory. There is no microphone and no speaker: recording
  * adds silence at the pace of the clock, and playing only moves the position with the clock.
- * Positions and lengths are milliseconds. Built by gcc as libwinmm.dll.so into the output
- * folder of the programs that run the class, where .NET finds [DllImport("winmm.dll")].
+ * Positions and lengths are milliseconds. Like winmm, which answers in the display language, the
+ * error texts are German when LANG begins with "de", else English. Built by gcc as
+ * libwinmm.dll.so into the output folder of the programs that run the class, where .NET finds
+ * [DllImport("winmm.dll")].
  */
 #include <stdio.h>
 #include <stdlib.h>
@@ -26,19 +28,19 @@
 #define MCIERR_INVALID_FILE (MCIERR_BASE + 40)
 #define MCIERR_FILE_WRITE (MCIERR_BASE + 93)
 
-static const struct { int code; const char *text; } messages[] = {
-    {0, "The specified command was carried out."},
-    {MCIERR_UNRECOGNIZED_KEYWORD, "The command holds a word that the device does not know."},
-    {MCIERR_UNRECOGNIZED_COMMAND, "The device does not know this command."},
-    {MCIERR_INVALID_DEVICE_NAME, "No device is open under this name."},
-    {MCIERR_OUT_OF_MEMORY, "The device has no memory left."},
-    {MCIERR_BAD_INTEGER, "The command holds a word where a number was expected."},
-    {MCIERR_MISSING_PARAMETER, "The command lacks a value."},
-    {MCIERR_FILE_NOT_FOUND, "The file cannot be found."},
-    {MCIERR_OUTOFRANGE, "The value is out of range."},
-    {MCIERR_DUPLICATE_ALIAS, "The alias is already open."},
-    {MCIERR_INVALID_FILE, "The file is not a PCM wave file."},
-    {MCIERR_FILE_WRITE, "The file cannot be written."},
+static const struct { int code; const char *text, *german; } messages[] = {
+    {0, "The specified command was carried out.", "Der angegebene Befehl wurde ausgeführt."},
+    {MCIERR_UNRECOGNIZED_KEYWORD, "The command holds a word that the device does not know.", "Der Befehl enthält ein Wort, das das Gerät nicht kennt."},
+    {MCIERR_UNRECOGNIZED_COMMAND, "The device does not know this command.", "Das Gerät kennt diesen Befehl nicht."},
+    {MCIERR_INVALID_DEVICE_NAME, "No device is open under this name.", "Unter diesem Namen ist kein Gerät geöffnet."},
+    {MCIERR_OUT_OF_MEMORY, "The device has no memory left.", "Das Gerät hat keinen Speicher mehr."},
+    {MCIERR_BAD_INTEGER, "The command holds a word where a number was expected.", "Der Befehl enthält ein Wort, wo eine Zahl erwartet wurde."},
+    {MCIERR_MISSING_PARAMETER, "The command lacks a value.", "Dem Befehl fehlt ein Wert."},
+    {MCIERR_FILE_NOT_FOUND, "The file cannot be found.", "Die Datei wurde nicht gefunden."},
+    {MCIERR_OUTOFRANGE, "The value is out of range.", "Der Wert liegt außerhalb des Bereichs."},
+    {MCIERR_DUPLICATE_ALIAS, "The alias is already open.", "Der Alias ist bereits geöffnet."},
+    {MCIERR_INVALID_FILE, "The file is not a PCM wave file.", "Die Datei ist keine PCM-Wave-Datei."},
+    {MCIERR_FILE_WRITE, "The file cannot be written.", "Die Datei kann nicht geschrieben werden."},
 };
 
 enum mode { STOPPED, PLAYING, RECORDING };
@@ -398,8 +400,9 @@ long mciGetErrorString(int error, char *text, int size)
 {
     for (size_t i = 0; i < sizeof messages / sizeof messages[0]; i++) {
         if (messages[i].code == error) {
+            const char *lang = getenv("LANG");
             if (text && size > 0)
-                snprintf(text, (size_t)size, "%s", messages[i].text);
+                snprintf(text, (size_t)size, "%s", lang && !strncmp(lang, "de", 2) ? messages[i].german : messages[i].text);
             return 1;
         }
     }
