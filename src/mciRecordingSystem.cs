@@ -658,7 +658,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             // The result is already assigned when the error is checked, but it is returned only on
             // success.
             int localIReturn = 0;
-            long localIError =  mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
+            long sLocalError =  mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
             // The reply is parsed before the error code is checked, as the same buffer is reused
             // for the error text next. An empty reply leaves the length at 0, and the error-code
             // check below decides whether the call throws.
@@ -669,10 +669,10 @@ namespace Velneto.RISr2.mciRecodingSystem
 
             // The buffer is overwritten here with the error text, which is why the reply had to be
             // read on the line above.
-            mciGetErrorString((int)localIError, sLocalReturn, sLocalReturn.Capacity);
+            mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
 		    // Success is recognised by a return code of 0, whatever the language of the text.
 		    // Every wrapper in this class uses the same test.
-		    if (localIError == 0)
+		    if (sLocalError == 0)
 		    {
 			    return localIReturn;
 		    }
@@ -1162,13 +1162,13 @@ namespace Velneto.RISr2.mciRecodingSystem
         private int getBitsPerSample(string aAlias)
         {
             Logging.Logger.Log(101999, "Alias: " + aAlias);
-            long locallError;
+            long sLocalError;
             // Starts at 0 so that an empty reply yields 0.
             int localiReturn = 0;
             string sLocalCommand = "";
             StringBuilder sLocalReturn = new StringBuilder(128);
             sLocalCommand = "status " + aAlias + " bitspersample";
-            locallError = mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
+            sLocalError = mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
             // An empty reply leaves 0, and the error check below decides whether the call throws.
             if (sLocalReturn.ToString() != "")
             {
@@ -1176,8 +1176,8 @@ namespace Velneto.RISr2.mciRecodingSystem
             }
             
             // Like the other getters, this one throws on an MCI error with the error text.
-            mciGetErrorString((int)locallError, sLocalReturn, sLocalReturn.Capacity);
-            if (locallError == 0)
+            mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
+            if (sLocalError == 0)
             {
             }
             else
@@ -1193,13 +1193,13 @@ namespace Velneto.RISr2.mciRecodingSystem
         private int getSamplesPerSecond(string aAlias)
         {
             Logging.Logger.Log(102000, "Alias: " + aAlias);
-            long localException;
+            long sLocalError;
             int localiReturn = 0;
             string sLocalCommand = "";
             StringBuilder sLocalReturn = new StringBuilder(128);
             // The reply is parsed as an integer, so a non-numeric reply throws here.
             sLocalCommand = "status " + aAlias + " samplespersec";
-            localException = mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
+            sLocalError = mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
             // Parsing happens before the error check, and the reply buffer is reused for the error
             // text on the next call. An empty reply is left to the error check.
             if (sLocalReturn.ToString() != "")
@@ -1207,8 +1207,8 @@ namespace Velneto.RISr2.mciRecodingSystem
                 localiReturn = int.Parse(sLocalReturn.ToString());
             }
             
-            mciGetErrorString((int)localException, sLocalReturn, sLocalReturn.Capacity);
-            if (localException == 0)
+            mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
+            if (sLocalError == 0)
             {
             }
             else
@@ -1225,13 +1225,13 @@ namespace Velneto.RISr2.mciRecodingSystem
         private int getChannels(string aAlias)
         {
             Logging.Logger.Log(102001, "Alias: " + aAlias);
-            long localException;
+            long sLocalError;
             int localiReturn = 0;
             string sLocalCommand = "";
             StringBuilder sLocalReturn = new StringBuilder(128);
             // The reply is parsed as an integer, so a non-numeric reply throws here.
             sLocalCommand = "status " + aAlias + " channels";
-            localException = mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
+            sLocalError = mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
             // Parsing happens before the error check, so the buffer can then be reused for the
             // error text. An empty reply is left to the error check.
             if (sLocalReturn.ToString() != "")
@@ -1239,8 +1239,8 @@ namespace Velneto.RISr2.mciRecodingSystem
                 localiReturn = int.Parse(sLocalReturn.ToString());
             }
             
-            mciGetErrorString((int)localException, sLocalReturn, sLocalReturn.Capacity);
-            if (localException == 0)
+            mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
+            if (sLocalError == 0)
             {
             }
             else
@@ -1256,19 +1256,19 @@ namespace Velneto.RISr2.mciRecodingSystem
         private string getFormatTag(string aAlias)
         {
             Logging.Logger.Log(102002, "Alias: " + aAlias);
-            long localException;
+            long sLocalError;
             string localsReturn;
             string sLocalCommand = "";
             StringBuilder sLocalReturn = new StringBuilder(128);
             // The query asks for the format tag. The reply is kept as text.
             sLocalCommand = "status " + aAlias + " format tag";
-            localException = mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
+            sLocalError = mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
             // The format tag is returned as the raw reply text, not parsed. It is copied out
             // before the buffer is overwritten.
             localsReturn = sLocalReturn.ToString();
             
-            mciGetErrorString((int)localException, sLocalReturn, sLocalReturn.Capacity);
-            if (localException == 0)
+            mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
+            if (sLocalError == 0)
             {
             }
             else
@@ -1286,19 +1286,19 @@ namespace Velneto.RISr2.mciRecodingSystem
         private string getMode(string aAlias)
         {
             Logging.Logger.Log(102003, "Alias: " + aAlias);
-            long localException;
+            long sLocalError;
             string localsReturn;
             string sLocalCommand = "";
             StringBuilder sLocalReturn = new StringBuilder(128);
             // Possible replies include recording, playing, stopped and seeking.
             sLocalCommand = "status " + aAlias + " mode";
-            localException = mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
+            sLocalError = mciSendString(sLocalCommand, sLocalReturn, sLocalReturn.Capacity, IntPtr.Zero);
             // The mode text must be copied here because the buffer is reused for the error text.
             // stop compares this value against "recording" and "playing".
             localsReturn = sLocalReturn.ToString();
             
-            mciGetErrorString((int)localException, sLocalReturn, sLocalReturn.Capacity);
-            if (localException == 0)
+            mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
+            if (sLocalError == 0)
             {
             }
             else
