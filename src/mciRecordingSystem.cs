@@ -1164,7 +1164,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             Logging.Logger.Log(101999, "Alias: " + aAlias);
             long sLocalError;
             // Starts at 0 so that an empty reply yields 0.
-            int localiReturn = 0;
+            int localIReturn = 0;
             string sLocalCommand = "";
             StringBuilder sLocalReturn = new StringBuilder(128);
             sLocalCommand = "status " + aAlias + " bitspersample";
@@ -1172,7 +1172,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             // An empty reply leaves 0, and the error check below decides whether the call throws.
             if (sLocalReturn.ToString() != "")
             {
-                localiReturn = int.Parse(sLocalReturn.ToString());
+                localIReturn = int.Parse(sLocalReturn.ToString());
             }
             
             // Like the other getters, this one throws on an MCI error with the error text.
@@ -1184,7 +1184,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             {
                 throw new System.InvalidOperationException(sLocalReturn.ToString());
             }
-            return localiReturn;
+            return localIReturn;
         }
 
         /// <summary>
@@ -1194,7 +1194,7 @@ namespace Velneto.RISr2.mciRecodingSystem
         {
             Logging.Logger.Log(102000, "Alias: " + aAlias);
             long sLocalError;
-            int localiReturn = 0;
+            int localIReturn = 0;
             string sLocalCommand = "";
             StringBuilder sLocalReturn = new StringBuilder(128);
             // The reply is parsed as an integer, so a non-numeric reply throws here.
@@ -1204,7 +1204,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             // text on the next call. An empty reply is left to the error check.
             if (sLocalReturn.ToString() != "")
             {
-                localiReturn = int.Parse(sLocalReturn.ToString());
+                localIReturn = int.Parse(sLocalReturn.ToString());
             }
             
             mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
@@ -1216,7 +1216,7 @@ namespace Velneto.RISr2.mciRecodingSystem
                 // The exception message is the MCI error text.
                 throw new System.InvalidOperationException(sLocalReturn.ToString());
             }
-            return localiReturn;
+            return localIReturn;
         }
         
         /// <summary>
@@ -1226,7 +1226,7 @@ namespace Velneto.RISr2.mciRecodingSystem
         {
             Logging.Logger.Log(102001, "Alias: " + aAlias);
             long sLocalError;
-            int localiReturn = 0;
+            int localIReturn = 0;
             string sLocalCommand = "";
             StringBuilder sLocalReturn = new StringBuilder(128);
             // The reply is parsed as an integer, so a non-numeric reply throws here.
@@ -1236,7 +1236,7 @@ namespace Velneto.RISr2.mciRecodingSystem
             // error text. An empty reply is left to the error check.
             if (sLocalReturn.ToString() != "")
             {
-                localiReturn = int.Parse(sLocalReturn.ToString());
+                localIReturn = int.Parse(sLocalReturn.ToString());
             }
             
             mciGetErrorString((int)sLocalError, sLocalReturn, sLocalReturn.Capacity);
@@ -1248,7 +1248,7 @@ namespace Velneto.RISr2.mciRecodingSystem
                 // The exception message is the MCI error text.
                 throw new System.InvalidOperationException(sLocalReturn.ToString());
             }
-            return (localiReturn);
+            return (localIReturn);
         }
        /// <summary>
        /// Get the format tag property of the Stream
