@@ -1010,15 +1010,15 @@ namespace Velneto.RISr2.mciRecodingSystem
                 // Recording stop sequence. The current position is sampled, and the method spins
                 // until the position moves. It then stops the device and deletes the audio
                 // captured during the wait, capped at 1000 ms.
-                int localIromPos = 0;
+                int localITrimLength = 0;
                 // This read and each read in the loop below go through getStreamPosition, which
                 // throws on an MCI error and so ends the wait.
                 int localICurrentPos = getStreamPosition(aAlias);
 
-                DateTime localofStartTime;
+                DateTime localWaitEndTime;
                 // Taken before the busy wait, so the difference from the time taken after the wait
                 // is how long the spin lasted.
-                DateTime localofStopTime = System.DateTime.Now;
+                DateTime localWaitStartTime = System.DateTime.Now;
                 
                 // This loop has no timeout. It ends only when two status replies differ, and each
                 // pass makes a blocking status call.
@@ -1028,7 +1028,7 @@ namespace Velneto.RISr2.mciRecodingSystem
                 }
 
                 // Taken after the position has moved, just before the stop is sent.
-                localofStartTime = System.DateTime.Now;
+                localWaitEndTime = System.DateTime.Now;
 
                 // mciStop raises the stop event before the trim below runs, so stop listeners see
                 // the untrimmed length.
@@ -1037,14 +1037,14 @@ namespace Velneto.RISr2.mciRecodingSystem
                 // Worked example: if the position changed 240 ms after the first sample, 240 ms is
                 // trimmed from the end. If the wait took 1500 ms, the cap below limits the trim to
                 // 1000.
-                localIromPos = (int)(localofStartTime - localofStopTime).TotalMilliseconds;
+                localITrimLength = (int)(localWaitEndTime - localWaitStartTime).TotalMilliseconds;
                 // The trim is never more than one second.
-                localIromPos =  localIromPos > 1000? 1000:localIromPos;
+                localITrimLength =  localITrimLength > 1000? 1000:localITrimLength;
                 
                 // Both bounds are read after the stop, so the end bound is the final length. For
                 // example, a 12000 ms recording with a 240 ms trim deletes 11760 to 12000. If the
                 // trim is longer than the recording, the start bound stays at zero.
-                delete(aAlias, Math.Max(0, getStreamPosition(aAlias) - localIromPos), getStreamPosition(aAlias));
+                delete(aAlias, Math.Max(0, getStreamPosition(aAlias) - localITrimLength), getStreamPosition(aAlias));
 
                 // The seek and length events are raised only after the trim, so listeners read the
                 // shortened stream and the new end position.
